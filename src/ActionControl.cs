@@ -241,7 +241,7 @@ public class ActionControl : MonoBehaviour
         {
             source.Play();
         }
-        Invoke("NextHelpTmp", 5);
+        Invoke("NextHelp", 5);
     }
 
     /// <summary>

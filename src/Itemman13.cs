@@ -32,7 +32,7 @@ public class Itemman13 : MonoBehaviour {
 			if (checkTrigger >= 10) {
 				gameObject.GetComponent<UseImageControl>().Show (obTrigger.GetComponent<UseImageControl>().id);
 				checkTrigger = 0;
-				obTrigger.transform.parent.parent.GetComponent<DialogController1>().EnableBoxChild();
+				obTrigger.transform.parent.parent.GetComponent<UseSubGameobject>().EnableBoxAll();
 				Destroy (obTrigger);
 				Instantiate (effect, transform.position, Quaternion.identity);
 				// Range(0, 6) returns 0 to 5, so the extra sound has a 2 in 6 chance.

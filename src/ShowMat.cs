@@ -16,7 +16,7 @@ public class ShowMat : MonoBehaviour {
 		
 	}
 	void OnMouseDown(){
-		transform.parent.GetComponent<DialogController1> ().DisableBoxChild ();
+		transform.parent.GetComponent<UseSubGameobject> ().DisableBoxAll ();
 		if (obHelp != null) {
 			obHelp.SetActive (true);
 		}

@@ -99,7 +99,7 @@ public class UseObject : MonoBehaviour {
 		HOTween.To(this.transform,1f,tweenAs).ApplyCallback(CallbackType.OnComplete,Learn);	}
 	public void Learn(){
 		ani.SetInteger("state",1);
-		GameObject.FindGameObjectWithTag ("TT").GetComponent<Temp>().Learn ();
+		GameObject.FindGameObjectWithTag ("TT").GetComponent<CharacterController>().Learn ();
 					}
 	public void Normal(){
 		 
