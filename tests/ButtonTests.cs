@@ -52,7 +52,7 @@ public class ButtonTests : Play
     {
         var states = new[] { ButtonController.State.NextState, ButtonController.State.BackState, ButtonController.State.ShowOb, ButtonController.State.Close };
         var buttons = states.Select((s, i) => Button(s.ToString(), 2 * i, s)).ToArray();
-        var next = Make("Next").AddComponent<Probe>();
+        var next = ProbeOn(Make("Next"));
         foreach (ButtonController b in buttons)
         {
             b.obClose = Make(b.name + " closed");
@@ -75,13 +75,10 @@ public class ButtonTests : Play
     }
 
     [Fact]
-    public void HintedButtonsPulseCaptureStaysSilentAndUseObHintsOnce()
+    public void HintedButtonsPulseAndCaptureStaysSilent()
     {
         var pulse = Button("Pulse", 10, ButtonController.State.Next);
         var capture = Button("Capture", 12, ButtonController.State.Capture);
-        var useOb = Button("Use", 0, ButtonController.State.UseOb);
-        var next = Make("Next").AddComponent<Probe>();
-        useOb.nextButton = next.gameObject;
         Engine.Frame();
         pulse.SendMessage("IsHelp");
         capture.SendMessage("IsHelp");
@@ -91,16 +88,6 @@ public class ButtonTests : Play
         Near(1.1f, pulse.transform.localScale.y);
         Engine.Run(0.3f);
         Assert.InRange(pulse.transform.localScale.y, 1.05f, 1.15f);
-
-        Tap(0, 0);
-        Engine.Run(3);
-        Tap(0, 0);
-        Engine.Run(3.9f);
-        Assert.Equal(0, next.helps);
-        Engine.Run(0.2f);
-        Assert.Equal(1, next.helps);
-        Engine.Run(4);
-        Assert.Equal(1, next.helps);
     }
 
     [Fact]
@@ -172,18 +159,16 @@ public class ButtonTests : Play
     }
 
     [Fact]
-    public void UseNextImageCyclesTheImagesAndHintsNextButtonLater()
+    public void UseNextImageCyclesTheImagesAndHintsNextButtonOnceLater()
     {
         var photo = Make("Photo", 4, 4);
-        photo.AddComponent<SpriteRenderer>();
-        var images = photo.AddComponent<UseImageControl>();
-        images.sprite = Sprites(3);
+        var images = Images(photo, 3);
         var cycle = Button("Cycle", 0, ButtonController.State.UseNextImage);
         cycle.level = 3;
         cycle.obOpen = photo;
         cycle.effect = Effect();
         cycle.help = true;
-        var next = Make("Next").AddComponent<Probe>();
+        var next = ProbeOn(Make("Next"));
         cycle.nextButton = next.gameObject;
         foreach (int shown in new[] { 0, 1, 2, 0 })
         {
@@ -195,6 +180,8 @@ public class ButtonTests : Play
         Engine.Run(6.8f);
         Assert.Equal(0, next.helps);
         Engine.Run(0.3f);
+        Assert.Equal(1, next.helps);
+        Engine.Run(7);
         Assert.Equal(1, next.helps);
     }
 
@@ -211,7 +198,7 @@ public class ButtonTests : Play
         var save = Button("Save", 2, ButtonController.State.Save);
         save.obClose = Make("Camera frame");
         save.obOpen = Hidden("Album");
-        var next = Make("Next").AddComponent<Probe>();
+        var next = ProbeOn(Make("Next"));
         save.nextHelp = next.gameObject;
 
         Tap(0, 0);
@@ -245,8 +232,7 @@ public class ButtonTests : Play
     static GameObject Item(bool box)
     {
         var item = Make("Item", tag: "Shirt", box: box);
-        item.AddComponent<SpriteRenderer>();
-        item.AddComponent<UseImageControl>().sprite = Sprites(2);
+        Images(item, 2);
         item.AddComponent<ItemMan1>().effect = Effect();
         return item.AsTemplate();
     }

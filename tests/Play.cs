@@ -38,6 +38,16 @@ public abstract class Play
 
     protected static Sprite[] Sprites(int count) => Enumerable.Range(0, count).Select(i => new Sprite { name = "s" + i }).ToArray();
 
+    protected static Probe ProbeOn(GameObject o) => o.AddComponent<Probe>();
+
+    protected static UseImageControl Images(GameObject o, int count)
+    {
+        o.AddComponent<SpriteRenderer>();
+        var images = o.AddComponent<UseImageControl>();
+        images.sprite = Sprites(count);
+        return images;
+    }
+
     protected static GameObject Effect() => Make("Effect").AsTemplate();
 
     protected static void Tap(float x, float y)

@@ -14,8 +14,6 @@ public class StepTests : Play
         return step;
     }
 
-    static Probe ProbeOn(GameObject o) => o.AddComponent<Probe>();
-
     [Fact]
     public void TapStepsHandTheHintOnThroughNextHelpChangeImageAndRunAnimation()
     {
@@ -104,7 +102,7 @@ public class StepTests : Play
         var foam = Hidden("Foam", soap.gameObject);
         soap.obAction = new[] { Make("Bubble 1"), Make("Bubble 2") };
         foreach (GameObject bubble in soap.obAction)
-            bubble.AddComponent<Xaphong>().subsub = new GameObject[0];
+            bubble.AddComponent<Xaphong>();
         var rinsed = ProbeOn(Make("Rinse"));
         soap.obNext = rinsed.gameObject;
         Engine.Frame();

@@ -5,13 +5,12 @@ using System;
 public class DialogManager
 {
     public static readonly DialogManager Instance = new DialogManager();
-    string yes = "Yes", no = "No", close = "Close";
+    string yes = "Yes", no = "No";
 
     public void SetLabel(string yes, string no, string close)
     {
         this.yes = yes;
         this.no = no;
-        this.close = close;
     }
 
     public void ShowSelectDialog(string title, string message, Action<bool> callback)

@@ -78,6 +78,13 @@ namespace UnityEngine
         {
             T component = new T();
             component.go = this;
+            // As a scene loads them, a behaviour's public arrays start empty and its strings blank.
+            if (component is MonoBehaviour)
+                foreach (FieldInfo f in typeof(T).GetFields(BindingFlags.Instance | BindingFlags.Public).Where(f => f.GetValue(component) == null))
+                    if (f.FieldType.IsArray)
+                        f.SetValue(component, Array.CreateInstance(f.FieldType.GetElementType(), 0));
+                    else if (f.FieldType == typeof(string))
+                        f.SetValue(component, "");
             components.Add(component);
             return component;
         }
@@ -175,7 +182,6 @@ namespace UnityEngine
 
         public GameObject gameObject => go;
         public Transform transform => go.transform;
-        public string tag { get => go.tag; set => go.tag = value; }
         public Collider2D collider2D => go.collider2D;
         public Renderer renderer => go.renderer;
 
@@ -220,7 +226,7 @@ namespace UnityEngine
             }
         }
 
-        public void SetParent(Transform value)
+        internal void SetParent(Transform value)
         {
             parentTransform?.children.Remove(this);
             parentTransform = value;

@@ -16,7 +16,6 @@ namespace UnityEngine
         public static Vector3 operator +(Vector3 a, Vector3 b) => new Vector3(a.x + b.x, a.y + b.y, a.z + b.z);
         public static Vector3 operator -(Vector3 a, Vector3 b) => new Vector3(a.x - b.x, a.y - b.y, a.z - b.z);
         public static Vector3 operator *(Vector3 a, float d) => new Vector3(a.x * d, a.y * d, a.z * d);
-        public static Vector3 operator *(float d, Vector3 a) => a * d;
 
         public override string ToString() => $"({x:0.00}, {y:0.00}, {z:0.00})";
     }
@@ -75,8 +74,6 @@ namespace UnityEngine
 
         /// <summary>min included, max excluded.</summary>
         public static int Range(int min, int max) => max <= min ? min : random.Next(min, max);
-
-        public static float Range(float min, float max) => min + (float)random.NextDouble() * (max - min);
     }
 
     public static class Debug
