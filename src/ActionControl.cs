@@ -340,6 +340,7 @@ public class ActionControl : MonoBehaviour
     }
     void Voisen()
     {
+        collider2D.enabled = false;
         GameObject ob = transform.GetChild(0).gameObject;
         ob.SetActive(true);
         NuocDang();
@@ -347,6 +348,7 @@ public class ActionControl : MonoBehaviour
 
     void Voisen2()
     {
+        collider2D.enabled = false;
         GameObject ob = transform.GetChild(0).gameObject;
         ob.SetActive(true);
         HetBot();

@@ -169,7 +169,14 @@ public class ButtonController : MonoBehaviour
     void PlayEffect()
     {
         nextButton.SetActive(true);
-        GameObject.FindGameObjectWithTag("Cam").SetActive(true);
+        // A tag lookup skips inactive objects, so all loaded objects are searched for the Cam one.
+        foreach (GameObject ob in Resources.FindObjectsOfTypeAll(typeof(GameObject)))
+        {
+            if (ob.tag == "Cam")
+            {
+                ob.SetActive(true);
+            }
+        }
     }
     void ShowEffect()
     {

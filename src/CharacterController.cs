@@ -44,7 +44,8 @@ public class CharacterController : MonoBehaviour {
 
 	public void Hutsua () {
 		meu.Stop ();
-		hutsua.Play ();
+		if (PlayerPrefs.GetInt("Sound") == 0)
+			hutsua.Play ();
 		// Yeah runs 2 s later to stop this sound and switch back to the obBT object.
 		Invoke ("Yeah", 2.0f);
 	}
@@ -79,7 +80,7 @@ public class CharacterController : MonoBehaviour {
 	private Vector3 savePos;
 	private bool checkCuoi;
 	void Cuoi () {
-		if (checkCuoi)
+		if (checkCuoi && PlayerPrefs.GetInt("Sound") == 0)
 			cuoi.Play ();
 		checkCuoi = true;
 		Invoke ("Cuoi", 7.0f);

@@ -183,7 +183,7 @@ public class DrapController : MonoBehaviour {
 	private bool checkDrap;
 	void Bebe () {
 		transform.position = actionPos;
-		transform.rotation = Quaternion.Euler (transform.rotation.x, transform.rotation.y, 10);
+		transform.rotation = Quaternion.Euler (transform.eulerAngles.x, transform.eulerAngles.y, 10);
 		transform.localScale = new Vector3 (0.75f, 0.75f, 1f);
 		obTrigger.GetComponent<MomyControll>().Bebe ();
 		statusDrap = false;

@@ -35,7 +35,7 @@ public class UseObject : MonoBehaviour {
 		HOTween.To(this.transform,1f,tweenAs).ApplyCallback(CallbackType.OnComplete,ShowOb);
 		for (int i=0;i<obClose.Length;i++) {
 			if(obClose[i]==null){
-				return;			}
+				continue;			}
 			obClose[i].collider2D.enabled=false;
 			// Each other choice slides to its endPos and destroys itself there.
 			obClose[i].GetComponent<UseObject>().MoveToEnd();

@@ -138,7 +138,8 @@ public class ButtonTests : Play
     [Fact]
     public void EndGameMovesTheCakeThenShowsNextButton()
     {
-        Make("Cam", tag: "Cam");
+        var cam = Hidden("Cam");
+        cam.tag = "Cam";
         var cake = Make("Cake", 3, 3, tag: "Banh");
         cake.transform.position = new Vector3(3, 3, -1);
         var end = Button("End", 0, ButtonController.State.EndGame);
@@ -152,7 +153,7 @@ public class ButtonTests : Play
         Engine.Run(1.9f);
         Assert.False(end.nextButton.activeSelf);
         Engine.Run(0.2f);
-        Assert.True(end.nextButton.activeSelf);
+        Assert.True(end.nextButton.activeSelf && cam.activeSelf);
         Near(-0.11f, cake.transform.position.x, 0.001f);
         Near(-0.94f, cake.transform.position.y, 0.001f);
         Assert.Equal(-1, cake.transform.position.z);

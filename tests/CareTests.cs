@@ -100,6 +100,11 @@ public class CareTests : Play
         Engine.Run(1.7f);
         Assert.Equal(new Vector3(5, 0, 0), pupil.transform.position);
         Assert.False(pupil.gameObject.activeSelf);
+        PlayerPrefs.SetInt("Sound", 1);
+        baby.cuoi.Stop();
+        Engine.Run(7);
+        baby.Hutsua();
+        Assert.False(baby.cuoi.isPlaying || baby.hutsua.isPlaying);
     }
 
     [Fact]

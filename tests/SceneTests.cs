@@ -184,7 +184,7 @@ public class SceneTests : Play
         boy.nextHelp = girl.gameObject;
         boy.chosePos = new Vector3(1, 1, 0);
         boy.obOpen = Hidden("Play");
-        boy.obClose = new[] { girl.gameObject };
+        boy.obClose = new[] { null, girl.gameObject };
         girl.endPos = new Vector3(9, 9, 0);
         Engine.Frame();
         Engine.Run(0.77f);

@@ -113,6 +113,8 @@ public class StepTests : Play
         Engine.Run(1);
         Assert.InRange(fill.obAction[0].transform.localScale.y, 0.3f, 0.7f);
         Assert.Equal(0, filled.helps);
+        Tap(0, 0);
+        Tap(3, 0);
         Engine.Run(4.2f);
         Assert.True(fill.obAction[0].transform.localScale.y > 1);
         Assert.False(water.activeSelf || fill.collider2D.enabled);
@@ -122,6 +124,9 @@ public class StepTests : Play
         Engine.Run(0.5f);
         Assert.Equal(1, rinsed.helps);
         Assert.False(foam.activeSelf || soap.collider2D.enabled);
+        Engine.Run(1.5f);
+        Assert.Equal(1, filled.helps);
+        Assert.Equal(1, rinsed.helps);
     }
 
     [Fact]

@@ -48,6 +48,12 @@ namespace UnityEngine
         public static void DontDestroyOnLoad(Object target) => ((GameObject)target).keep = true;
     }
 
+    public static class Resources
+    {
+        /// <summary>Every loaded object of that type, inactive ones too.</summary>
+        public static Object[] FindObjectsOfTypeAll(Type type) => GameObject.scene.Where(type.IsInstanceOfType).ToArray();
+    }
+
     public sealed class GameObject : Object
     {
         /// <summary>Every object of the scene, children too; a template (prefab) is not among them.</summary>
@@ -206,6 +212,19 @@ namespace UnityEngine
         public Vector3 localPosition { get; set; }
         public Vector3 localScale { get; set; } = Vector3.one;
         public Quaternion rotation { get; set; } = Quaternion.identity;
+
+        /// <summary>The rotation in degrees, in the order Quaternion.Euler takes them.</summary>
+        public Vector3 eulerAngles
+        {
+            get
+            {
+                Quaternion q = rotation;
+                double d = 180 / Math.PI;
+                return new Vector3((float)(Math.Asin(Math.Clamp(2 * (q.w * q.x - q.y * q.z), -1, 1)) * d),
+                    (float)(Math.Atan2(2 * (q.x * q.z + q.w * q.y), 1 - 2 * (q.x * q.x + q.y * q.y)) * d),
+                    (float)(Math.Atan2(2 * (q.x * q.y + q.w * q.z), 1 - 2 * (q.x * q.x + q.z * q.z)) * d));
+            }
+        }
 
         /// <summary>World position: the parent's position plus localPosition.</summary>
         public Vector3 position
