@@ -252,7 +252,7 @@ public class ActionControl : MonoBehaviour
     {
         if (!statusHelp)
         {
-            obHelp.transform.position = base.transform.position;
+            obHelp.transform.position = transform.position;
             TweenParms tweenParms = new TweenParms().Prop("position", end).Ease(EaseType.EaseOutSine);
             HOTween.To(obHelp.transform, 1.5f, tweenParms).
                 ApplyCallback(CallbackType.OnComplete, HelpDrap);
@@ -341,16 +341,14 @@ public class ActionControl : MonoBehaviour
     void Voisen()
     {
         collider2D.enabled = false;
-        GameObject ob = transform.GetChild(0).gameObject;
-        ob.SetActive(true);
+        transform.GetChild(0).gameObject.SetActive(true);
         NuocDang();
     }
 
     void Voisen2()
     {
         collider2D.enabled = false;
-        GameObject ob = transform.GetChild(0).gameObject;
-        ob.SetActive(true);
+        transform.GetChild(0).gameObject.SetActive(true);
         HetBot();
     }
     void HetBot()

@@ -230,8 +230,7 @@ public class DrapController : MonoBehaviour {
 	}
 
 	void Banchai() {
-		ItemControl mss = obTrigger.GetComponent<ItemControl>();
-		mss.FadeOut3();
+		obTrigger.GetComponent<ItemControl>().FadeOut3();
 		// FadeOut3 only counts an item once it has fully faded, so this matches on the call that
 		// hides the last one.
 		if (indexCheck == checkIndex) {
@@ -245,8 +244,7 @@ public class DrapController : MonoBehaviour {
 	}
 
 	void Maysay() {
-		ItemControl mss = obTrigger.GetComponent<ItemControl>();
-		mss.FadeOut2();
+		obTrigger.GetComponent<ItemControl>().FadeOut2();
 		if (indexCheck == checkIndex) {
 			obAction[0].SetActive (false);
 			indexCheck = 0;
@@ -276,8 +274,7 @@ public class DrapController : MonoBehaviour {
 	}
 
 	void Launha () {
-		ItemControl mss = obTrigger.GetComponent<ItemControl>();
-		mss.FadeOut2();
+		obTrigger.GetComponent<ItemControl>().FadeOut2();
 		// Finishes after one item regardless of checkIndex. The tool tweens back instead of
 		// deactivating.
 		if (indexCheck == 1) {
@@ -292,8 +289,7 @@ public class DrapController : MonoBehaviour {
 	}
 
 	void Cobon () {
-		ItemControl mss = obTrigger.GetComponent<ItemControl>();
-		mss.FadeOut3();
+		obTrigger.GetComponent<ItemControl>().FadeOut3();
 		if (indexCheck == checkIndex) {
 			indexCheck = 0;
 			DeactiveBox();
@@ -305,8 +301,7 @@ public class DrapController : MonoBehaviour {
 	}
 
 	void QuetMacNhen () {
-		ItemControl mss = obTrigger.GetComponent<ItemControl>();
-		mss.FadeOut2();
+		obTrigger.GetComponent<ItemControl>().FadeOut2();
 		if (indexCheck == checkIndex) {
 			indexCheck = 0;
 			DeactiveBox();
