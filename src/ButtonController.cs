@@ -36,7 +36,7 @@ public class ButtonController : MonoBehaviour
     public bool help;
 
     public GameObject effect;
-    int a;
+    int scaleDirection;
     int dem;
     static byte[] bytes;
 	
@@ -45,7 +45,7 @@ public class ButtonController : MonoBehaviour
     public GameObject nextHelp;
     void Start()
     {
-        a = 1;
+        scaleDirection = 1;
         dem = 0;
     }
 
@@ -56,18 +56,18 @@ public class ButtonController : MonoBehaviour
     {
         if (help)
         {
-            Vector3 vv = transform.localScale;
-            if (vv.y >= 1.15f)
+            Vector3 scale = transform.localScale;
+            if (scale.y >= 1.15f)
             {
-                a = -1;
+                scaleDirection = -1;
             }
-            if (vv.y <= 1)
+            if (scale.y <= 1)
             {
-                a = 1;
+                scaleDirection = 1;
             }
-            vv.y += a * Time.deltaTime / 3;
-            vv.x += a * Time.deltaTime / 3;
-            transform.localScale = vv;
+            scale.y += scaleDirection * Time.deltaTime / 3;
+            scale.x += scaleDirection * Time.deltaTime / 3;
+            transform.localScale = scale;
         }
     }
 
@@ -223,9 +223,9 @@ public class ButtonController : MonoBehaviour
         {
             source.Play();
         }
-        Sprite ss = Sprite.Create(image, new Rect(0,0,image.width,image.height), new Vector2(0.5f,0.5f));
+        Sprite photo = Sprite.Create(image, new Rect(0,0,image.width,image.height), new Vector2(0.5f,0.5f));
         obOpen.SetActive(true);
-        obOpen.GetComponent<ImageControl>().Show(ss);       
+        obOpen.GetComponent<ImageControl>().Show(photo);       
 	// bytes is static and holds the last capture, so Save needs Capture to have run first.
 	bytes = image.EncodeToPNG();
         cam.targetTexture = null;
@@ -234,8 +234,8 @@ public class ButtonController : MonoBehaviour
 
     void Save()
     {
-        string pp = "/mnt/sdcard/Twins Baby Care and Feeding_" + DateTime.Now.ToString("hhmmssMMddyyyy") + ".png";
-        File.WriteAllBytes(pp, bytes);
+        string path = "/mnt/sdcard/Twins Baby Care and Feeding_" + DateTime.Now.ToString("hhmmssMMddyyyy") + ".png";
+        File.WriteAllBytes(path, bytes);
        
 	obClose.SetActive(false);
         if (obOpen != null)

@@ -4,23 +4,23 @@ public class HoaController : MonoBehaviour {
 	private bool help;
 	// Use this for initialization
 	void Start () {
-		a = 1f;
+		scaleDirection = 1f;
 	}
 
-	private float a;
+	private float scaleDirection;
 	// Update is called once per frame
 	void Update () {
 		if (help) {
-			Vector3 sc = transform.localScale;
+			Vector3 scale = transform.localScale;
 			// Pulses the scale between 1.0 and 1.15 at 1/3 unit per second, about 0.45 s in each
 			// direction.
-			if (sc.y >= 1.15f)
-				a = -1f;
-			if (sc.y <= 1.0f)
-				a = 1f;
-			sc.y += a * Time.deltaTime / 3f;
-			sc.x += a * Time.deltaTime / 3f;
-			transform.localScale = sc;
+			if (scale.y >= 1.15f)
+				scaleDirection = -1f;
+			if (scale.y <= 1.0f)
+				scaleDirection = 1f;
+			scale.y += scaleDirection * Time.deltaTime / 3f;
+			scale.x += scaleDirection * Time.deltaTime / 3f;
+			transform.localScale = scale;
 		}
 	}
 
