@@ -4,8 +4,8 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-/// <summary>J7 to J14: buttons, level select, the cake end, the image cycle, the photo, ads,
-/// dress-up and the camera.</summary>
+/// <summary>Buttons, level select, the cake end, the image cycle, the photo, ads, dress-up and
+/// the camera.</summary>
 public class ButtonTests : Play
 {
     static ButtonController Button(string name, float x, ButtonController.State state)

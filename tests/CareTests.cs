@@ -2,7 +2,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-/// <summary>J15 to J18: the baby, the mother's tools, the cleaning tools and the trash.</summary>
+/// <summary>The baby, the mother's tools, the cleaning tools and the trash.</summary>
 public class CareTests : Play
 {
     static CharacterController Baby(float x, CharacterController.State state)

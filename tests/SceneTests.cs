@@ -3,8 +3,8 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-/// <summary>J19 to J27: flowers, the material dialog, the think bubble, images, characters, groups,
-/// bubbles, lists and items.</summary>
+/// <summary>Flowers, the material dialog, the think bubble, images, characters, groups, bubbles,
+/// lists and items.</summary>
 public class SceneTests : Play
 {
     [Fact]

@@ -1,7 +1,7 @@
 using UnityEngine;
 using Xunit;
 
-/// <summary>J1 to J6: guided steps, watchers, hold-to-show and the animated tap.</summary>
+/// <summary>Guided steps, watchers, hold-to-show and the animated tap.</summary>
 public class StepTests : Play
 {
     static ActionControl Step(GameObject o, ActionControl.State state, ActionControl.TypeHelp help = ActionControl.TypeHelp.Chi)
